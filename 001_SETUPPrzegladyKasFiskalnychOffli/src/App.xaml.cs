@@ -7,5 +7,12 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline
     /// </summary>
     public partial class App : Application
     {
+        [System.STAThread]
+        public static void Main()
+        {
+            App app = new App();
+            app.InitializeComponent();
+            app.Run();
+        }
     }
 }

@@ -37,16 +37,21 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline
         {
             InitializeComponent();
 
+            // Registered here: an event set on the root element in MainWindow.xaml makes the
+            // generated code name SETUP.PrzegladyKasFiskalnych_Offline.MainWindow, which resolves
+            // inside the nested SETUP namespace.
+            Closing += OnWindowClosing;
+
             Modules_version.check_versions();
             available_version_TextBlock.Text = Modules_version.dostepna_nowa_wersja();
 
             // With a licence, the licence row is loaded from the database with the used flag set.
-            // The cloud service is installed only if that licence allows it.
+            // The reminder service is installed only if that licence allows it.
             if (Properties_settings.is_license())
             {
                 DB_Licencje.get_Licencje(Properties.Settings.Default.lic_kod, true);
 
-                Windows_Service.set_name("SETUP.PrzegladyKasFiskalnych_Cloud");
+                Windows_Service.set_name("SETUP.PrzegladyKasFiskalnych_Offline");
                 _is_Windows_Service();
 
                 info_o_licencji.Visibility = Visibility.Collapsed;

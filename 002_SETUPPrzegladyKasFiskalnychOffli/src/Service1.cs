@@ -19,8 +19,6 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
         public static ObservableCollection<KasaFiskalna> List_KasaFiskalna = new ObservableCollection<KasaFiskalna>();
         private Timer m_odliczanie_do_wysylki_maili = null;
         public static string m_filename_kasy_fiskalne = AppDomain.CurrentDomain.BaseDirectory + "SETUP.PrzegladyKasFiskalnych.csv";
-        private Config_file m_Config_file = null;
-        private DB_Licencje m_DB_Licencje = null;
         private System.ComponentModel.IContainer components = null;
 
         public Service1()
@@ -30,20 +28,18 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
 
         protected override void OnStart(string[] args)
         {
-            m_Config_file = new Config_file();
             try
             {
-                m_Config_file.read();
+                Config_file.read();
 
                 // With an empty config no timer is created, so the service keeps running but idle.
-                if (m_Config_file.is_not_empty())
+                if (!Config_file.is_data_Przypomnienia_mailowe_empty())
                 {
-                    m_DB_Licencje = new DB_Licencje();
-                    m_DB_Licencje.get_Licencje(m_Config_file.m_kod_licencji);
+                    DB_Licencje.get_Licencje(Config_file.m_kod_licencji, true);
 
                     // The timer exists only with a licence that permits the service; otherwise the
                     // service stops itself.
-                    if (m_DB_Licencje.m_licencja != null && m_DB_Licencje.m_licencja.is_windows_service())
+                    if (DB_Licencje.m_licencja != null && DB_Licencje.m_licencja.is_windows_service())
                     {
                         m_odliczanie_do_wysylki_maili = new System.Timers.Timer();
                         m_odliczanie_do_wysylki_maili.Elapsed += new ElapsedEventHandler(OnElapsedTime);
@@ -51,7 +47,7 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
                         m_odliczanie_do_wysylki_maili.Enabled = true;
                         m_odliczanie_do_wysylki_maili.Start();
 
-                        this.EventLog.WriteEntry("OnStart():\n" + m_Config_file.service_info() + ".", EventLogEntryType.Information);
+                        this.EventLog.WriteEntry("OnStart():\n" + Config_file.service_info() + ".", EventLogEntryType.Information);
                     }
                     else
                     {
@@ -102,7 +98,7 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
             // Only error codes 1 and 2 get a reminder.
             foreach (var k in from x in List_KasaFiskalna where x.m_ERROR.Equals(1) || x.m_ERROR.Equals(2) select x)
             {
-                k.send_mail(m_Config_file);
+                k.send_mail();
             }
 
             // Re-armed after each run so the next firing lands on the configured time again.
@@ -125,8 +121,8 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
         private double obliczanie_czasu_do_sprawdzania_dat_przegladu()
         {
             DateTime date = System.DateTime.Today;
-            date = date.AddHours(Convert.ToInt32(m_Config_file.m_Przypomnienia_mailowe_godzina));
-            date = date.AddMinutes(Convert.ToInt32(m_Config_file.m_Przypomnienia_mailowe_minuta));
+            date = date.AddHours(Convert.ToInt32(Config_file.m_przypomnienia_mailowe_godzina));
+            date = date.AddMinutes(Convert.ToInt32(Config_file.m_przypomnienia_mailowe_minuta));
             TimeSpan ts;
 
             if (date > DateTime.Now)

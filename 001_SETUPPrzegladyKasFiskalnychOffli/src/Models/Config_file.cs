@@ -119,6 +119,16 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
         }
 
         /// <summary>
+        /// The reminder settings in one line for the service's event log; the password is left out.
+        /// </summary>
+        static public string service_info()
+        {
+            return "Przypomnienia mailowe: użytkownik " + m_przypomnienia_mailowe_user +
+                   ", host " + m_przypomnienia_mailowe_host +
+                   ", godzina " + m_przypomnienia_mailowe_godzina + ":" + m_przypomnienia_mailowe_minuta.PadLeft(2, '0');
+        }
+
+        /// <summary>
         /// Treats null, empty and the default placeholder alike as no licence.
         /// </summary>
         static public bool is_license_empty()

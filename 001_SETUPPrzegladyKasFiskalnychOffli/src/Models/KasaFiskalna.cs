@@ -1,4 +1,7 @@
+using SETUP.UserManager.SETUP;
 using System;
+using System.Net;
+using System.Net.Mail;
 
 namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
 {
@@ -86,6 +89,36 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
                    m_miasto.Trim() + ";" +
                    m_email_klienta.Trim() + ";" +
                    m_miejsce_instalacji_kasy.Trim() + ";";
+        }
+
+        /// <summary>
+        /// Mails the client a reminder of this register's inspection from the reminder account in
+        /// Config_file, on the SMTP client's default port. m_is_sent_email is set only once the
+        /// message has gone; a failure is thrown to the caller.
+        /// </summary>
+        public void send_mail()
+        {
+            using (SmtpClient smtp = new SmtpClient(Config_file.m_przypomnienia_mailowe_host))
+            using (MailMessage mail = new MailMessage(Config_file.m_przypomnienia_mailowe_user, m_email_klienta))
+            {
+                // The reminders window stores the password encrypted.
+                smtp.Credentials = new NetworkCredential(Config_file.m_przypomnienia_mailowe_user, Szyfrowanie_przypomnienia_mailowe.Decrypt(Config_file.m_przypomnienia_mailowe_haslo));
+
+                mail.SubjectEncoding = System.Text.Encoding.UTF8;
+                mail.BodyEncoding = System.Text.Encoding.UTF8;
+                mail.Subject = $"Przypomnienie o przeglądzie kasy fiskalnej {m_Nazwa_kasy} ({m_Numer_unikatowy})";
+                mail.Body =
+                    "Dzień dobry,\n\n" +
+                    $"przypominamy o terminie przeglądu okresowego kasy fiskalnej {m_Nazwa_kasy}, numer unikatowy {m_Numer_unikatowy}, " +
+                    $"zainstalowanej w miejscu: {m_miejsce_instalacji_kasy}.\n" +
+                    $"Data przeglądu: {m_Data_Przegladu:dd.MM.yyyy} (pozostało dni: {m_dni_do_przegladu}).\n\n" +
+                    "Zapraszamy do kontaktu:\n" +
+                    $"{Config_file.m_nazwa_firmy}\ntel. {Config_file.m_numer_kontaktowy_serwisanta}\n{Config_file.m_Mail_serwisanta}\n";
+
+                smtp.Send(mail);
+            }
+
+            m_is_sent_email = true;
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.SETUP
 
         public static void get_Licencje(string kod_licencji, bool zarejestrowano = false)
         {
-            MySQLDataBaseConnection.SetConnectionString(server: "sql.licencje.example", database: "<DATABASE>", userID: "<USER_ID>", password: "<PASSWORD>");
+            MySQLDataBaseConnection.SetConnectionString(myServerAddress: "sql.licencje.example", myDataBase: "<DATABASE>", myUsername: "<USER_ID>", myPassword: "<PASSWORD>");
 
             // Sets the required value of Licencja_wykorzystana: 1 to look up an already registered
             // licence, 0 for one not yet used.
