@@ -11,6 +11,8 @@ namespace PrzegladyKasFiskalnych.Tests
     /// </summary>
     public class Licencja_i_wersjeTests
     {
+        private const string m_dodaj_modul = "INSERT INTO Modules (Id, NazwaModulu, WersjaModulu) VALUES (@Id, @NazwaModulu, @WersjaModulu);";
+
         private static void wykonaj_w_bazie_wersji(string query, string wersja = null)
         {
             MySQLDataBaseConnection.SetConnectionString("sql.example", "database_name", "DATABASE_USER", "DATABASE_PASSWORD");
@@ -31,12 +33,12 @@ namespace PrzegladyKasFiskalnych.Tests
             Modules_version.m_komunikaty_do_programu = string.Empty;
             try
             {
-                wykonaj_w_bazie_wersji("INSERT INTO Modules (Id, NazwaModulu, WersjaModulu) VALUES (@Id, @NazwaModulu, @WersjaModulu);", version_Przeglady_kas_fiskalnych.m_version_Przeglady_kas_fiskalnych);
+                wykonaj_w_bazie_wersji(m_dodaj_modul, version_Przeglady_kas_fiskalnych.m_version_Przeglady_kas_fiskalnych);
                 Modules_version.check_versions();
                 Assert.Equal(string.Empty, Modules_version.dostepna_nowa_wersja());
 
                 wykonaj_w_bazie_wersji("DELETE FROM Modules WHERE Id = @Id;");
-                wykonaj_w_bazie_wersji("INSERT INTO Modules (Id, NazwaModulu, WersjaModulu) VALUES (@Id, @NazwaModulu, @WersjaModulu);", "1.0.1.0");
+                wykonaj_w_bazie_wersji(m_dodaj_modul, "1.0.1.0");
                 Modules_version.check_versions();
                 Assert.Equal("Dostępna jest nowsza wersja programu: 'Przeglądy kas fiskalnych' - v1.0.1.0", Modules_version.dostepna_nowa_wersja());
             }
