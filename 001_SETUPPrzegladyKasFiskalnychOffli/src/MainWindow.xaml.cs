@@ -45,13 +45,16 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline
             Modules_version.check_versions();
             available_version_TextBlock.Text = Modules_version.dostepna_nowa_wersja();
 
+            // The reminder service's name is set in both branches: it is removed without a licence,
+            // and installed later if a licence is entered in this run.
+            Windows_Service.set_name("SETUP.PrzegladyKasFiskalnych_Offline");
+
             // With a licence, the licence row is loaded from the database with the used flag set.
             // The reminder service is installed only if that licence allows it.
             if (Properties_settings.is_license())
             {
                 DB_Licencje.get_Licencje(Properties.Settings.Default.lic_kod, true);
 
-                Windows_Service.set_name("SETUP.PrzegladyKasFiskalnych_Offline");
                 _is_Windows_Service();
 
                 info_o_licencji.Visibility = Visibility.Collapsed;
