@@ -45,8 +45,8 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline
             Modules_version.check_versions();
             available_version_TextBlock.Text = Modules_version.dostepna_nowa_wersja();
 
-            // The reminder service's name is set in both branches: it is removed without a licence,
-            // and installed later if a licence is entered in this run.
+            // The reminder service is named before the licence check, for both branches: it is removed
+            // without a licence, and installed later if a licence is entered in this run.
             Windows_Service.set_name("SETUP.PrzegladyKasFiskalnych_Offline");
 
             // With a licence, the licence row is loaded from the database with the used flag set.
