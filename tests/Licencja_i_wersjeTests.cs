@@ -13,14 +13,14 @@ namespace PrzegladyKasFiskalnych.Tests
     {
         private const string m_dodaj_modul = "INSERT INTO Modules (Id, NazwaModulu, WersjaModulu) VALUES (@Id, @NazwaModulu, @WersjaModulu);";
 
-        private static void wykonaj_w_bazie_wersji(string query, string wersja = null)
+        private static void wykonaj_w_bazie_wersji(string query, string wersja = null, string nazwa = "Przeglądy kas fiskalnych")
         {
             MySQLDataBaseConnection.SetConnectionString("sql.example", "database_name", "DATABASE_USER", "DATABASE_PASSWORD");
             try
             {
                 MySQLDataBaseConnection.ConnectDatabaseAndMakeCommand(query);
                 MySQLDataBaseConnection.AddParametersWithValue("@Id", 1);
-                MySQLDataBaseConnection.AddParametersWithValue("@NazwaModulu", "Przeglądy kas fiskalnych");
+                MySQLDataBaseConnection.AddParametersWithValue("@NazwaModulu", nazwa);
                 MySQLDataBaseConnection.AddParametersWithValue("@WersjaModulu", wersja ?? "");
                 MySQLDataBaseConnection.ExecuteNonQuery();
             }
@@ -41,6 +41,13 @@ namespace PrzegladyKasFiskalnych.Tests
                 wykonaj_w_bazie_wersji(m_dodaj_modul, "1.0.1.0");
                 Modules_version.check_versions();
                 Assert.Equal("Dostępna jest nowsza wersja programu: 'Przeglądy kas fiskalnych' - v1.0.1.0", Modules_version.dostepna_nowa_wersja());
+
+                // A module under another name is no newer version of this one.
+                wykonaj_w_bazie_wersji("DELETE FROM Modules WHERE Id = @Id;");
+                wykonaj_w_bazie_wersji(m_dodaj_modul, "1.0.1.0", "Inny moduł");
+                Modules_version.m_komunikaty_do_programu = string.Empty;
+                Modules_version.check_versions();
+                Assert.Equal(string.Empty, Modules_version.dostepna_nowa_wersja());
             }
             finally { wykonaj_w_bazie_wersji("DELETE FROM Modules WHERE Id = @Id;"); }
         }

@@ -389,8 +389,8 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline
         private void _Install_Windows_Service()
         {
             string example = "create \"SETUP.PrzegladyKasFiskalnych_Offline\"" +
-                " binPath=\"" + AppDomain.CurrentDomain.BaseDirectory + "SETUP.PrzegladyKasFiskalnych_Offline_WindowsService.exe\"" +
-                " start=auto ";
+                " binPath= \"" + AppDomain.CurrentDomain.BaseDirectory + "SETUP.PrzegladyKasFiskalnych_Offline_WindowsService.exe\"" +
+                " start= auto ";
 
             Process.Start(new ProcessStartInfo
             {

@@ -54,31 +54,42 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
                 {
                     // Matching is by substring with no break, so a line can fill several fields.
                     // "Nazwisko_oraz_imie_serwisanta" also contains "NIP", so NIP ends up holding
-                    // the technician's name. Each value is the text between the first and second
-                    // single quote.
-                    if(line.Contains("Nazwa_firmy")) { m_nazwa_firmy = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Kod_pocztowy_oraz_miasto")) { m_Kod_pocztowy_oraz_miasto = line.Split('\'')[1].Trim(); }
-                    // A line without a single quote makes Split return one element and [1] throws
+                    // the technician's name. Each value is the text between the first and last
+                    // single quote; the licence code's is between the first and second.
+                    if(line.Contains("Nazwa_firmy")) { m_nazwa_firmy = wartosc_linii(line); }
+                    if(line.Contains("Kod_pocztowy_oraz_miasto")) { m_Kod_pocztowy_oraz_miasto = wartosc_linii(line); }
+                    // A line without a single quote makes wartosc_linii throw
                     // IndexOutOfRangeException.
-                    if(line.Contains("Ulica")) { m_ulica = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("NIP")) { m_NIP = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Nazwisko_oraz_imie_serwisanta")) { m_Nazwisko_oraz_imie_serwisanta = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Nr_legitymacji_serwisanta_EZ")) { m_Nr_legitymacji_serwisanta_EZ = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Mail_serwisanta")) { m_Mail_serwisanta = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Numer_kontaktowy_serwisanta")) { m_numer_kontaktowy_serwisanta = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Przypomnienia_mailowe_user")) { m_przypomnienia_mailowe_user = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Przypomnienia_mailowe_haslo")) { m_przypomnienia_mailowe_haslo = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Przypomnienia_mailowe_host")) { m_przypomnienia_mailowe_host = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Przypomnienia_mailowe_godzina")) { m_przypomnienia_mailowe_godzina = line.Split('\'')[1].Trim(); }
-                    if(line.Contains("Przypomnienia_mailowe_minuta")) { m_przypomnienia_mailowe_minuta = line.Split('\'')[1].Trim(); }
+                    if(line.Contains("Ulica")) { m_ulica = wartosc_linii(line); }
+                    if(line.Contains("NIP")) { m_NIP = wartosc_linii(line); }
+                    if(line.Contains("Nazwisko_oraz_imie_serwisanta")) { m_Nazwisko_oraz_imie_serwisanta = wartosc_linii(line); }
+                    if(line.Contains("Nr_legitymacji_serwisanta_EZ")) { m_Nr_legitymacji_serwisanta_EZ = wartosc_linii(line); }
+                    if(line.Contains("Mail_serwisanta")) { m_Mail_serwisanta = wartosc_linii(line); }
+                    if(line.Contains("Numer_kontaktowy_serwisanta")) { m_numer_kontaktowy_serwisanta = wartosc_linii(line); }
+                    if(line.Contains("Przypomnienia_mailowe_user")) { m_przypomnienia_mailowe_user = wartosc_linii(line); }
+                    if(line.Contains("Przypomnienia_mailowe_haslo")) { m_przypomnienia_mailowe_haslo = wartosc_linii(line); }
+                    if(line.Contains("Przypomnienia_mailowe_host")) { m_przypomnienia_mailowe_host = wartosc_linii(line); }
+                    if(line.Contains("Przypomnienia_mailowe_godzina")) { m_przypomnienia_mailowe_godzina = wartosc_linii(line); }
+                    if(line.Contains("Przypomnienia_mailowe_minuta")) { m_przypomnienia_mailowe_minuta = wartosc_linii(line); }
                     if(line.Contains("Kod_licencji")) { m_kod_licencji = line.Split('\'')[1].Trim(); }
                 }
             }
         }
 
         /// <summary>
-        /// Values are written raw between quotes, so a value containing ' cuts the value at that
-        /// quote on the next read.
+        /// The text after the first single quote of a line, up to its last one, so a value may
+        /// hold single quotes itself.
+        /// </summary>
+        static private string wartosc_linii(string line)
+        {
+            string wartosc = line.Split(new[] { '\'' }, 2)[1];
+            int koniec = wartosc.LastIndexOf('\'');
+            return (koniec < 0 ? wartosc : wartosc.Substring(0, koniec)).Trim();
+        }
+
+        /// <summary>
+        /// Values are written raw between quotes; read takes each value up to its line's last quote,
+        /// the licence code up to its second.
         /// </summary>
         static public void save()
         {

@@ -73,22 +73,23 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
 
         /// <summary>
         /// Field order must match import_CSV indexes 0 to 11. The trailing ';' adds an empty 13th
-        /// element on split, which import ignores.
+        /// element on split, which import ignores. A ';' in a text field is written as ',', so it
+        /// cannot shift the columns.
         /// </summary>
         public string export_CSV()
         {
-            return m_Kontrahent.Trim() + ";" +
-                   m_Telefon.Trim() + ";" +
-                   m_Nazwa_kasy.Trim() + ";" +
-                   m_Numer_unikatowy.Trim() + ";" +
-                   m_Numer_seryjny.Trim() + ";" +
+            return m_Kontrahent.Trim().Replace(';', ',') + ";" +
+                   m_Telefon.Trim().Replace(';', ',') + ";" +
+                   m_Nazwa_kasy.Trim().Replace(';', ',') + ";" +
+                   m_Numer_unikatowy.Trim().Replace(';', ',') + ";" +
+                   m_Numer_seryjny.Trim().Replace(';', ',') + ";" +
                    string.Format("{0};", m_Data_Fiskalizacji) +
                    string.Format("{0};", m_Data_Przegladu) +
                    string.Format("{0};", m_niezainteresowany_uslugami) +
                    string.Format("{0};", m_kasa_zostala_zamknieta) +
-                   m_miasto.Trim() + ";" +
-                   m_email_klienta.Trim() + ";" +
-                   m_miejsce_instalacji_kasy.Trim() + ";";
+                   m_miasto.Trim().Replace(';', ',') + ";" +
+                   m_email_klienta.Trim().Replace(';', ',') + ";" +
+                   m_miejsce_instalacji_kasy.Trim().Replace(';', ',') + ";";
         }
 
         /// <summary>
@@ -123,7 +124,7 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
 
         /// <summary>
         /// Needs at least 12 fields. Fewer throw IndexOutOfRangeException, and bad dates or numbers
-        /// throw FormatException. A ';' inside any text field shifts every later column.
+        /// throw FormatException. A ';' put by hand inside a text field shifts every later column.
         /// </summary>
         private void import_CSV(string kasa_fiskalna)
         {

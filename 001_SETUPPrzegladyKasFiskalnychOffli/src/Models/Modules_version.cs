@@ -111,7 +111,9 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
 
                     var modul_MySQL = LIST_MySQL_Module.Where(x => x.m_NazwaModulu.Equals(modul_programu.m_NazwaModulu)).FirstOrDefault();
 
-                    // If no database module has the same name, modul_MySQL is null here.
+                    // A module that the database doesn't hold under the same name has no newer version.
+                    if (modul_MySQL == null) continue;
+
                     string[] Wersja_MySQL = modul_MySQL.m_WersjaModulu.Split('.');
 
                     int porownanie = 0;

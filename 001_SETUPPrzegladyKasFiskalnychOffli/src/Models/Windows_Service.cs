@@ -62,8 +62,8 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
             if ((!is_installed()) && (!String.IsNullOrEmpty(m_service_name)))
             {
                 // The service executable is expected next to this program as "<service
-                // name>_WindowsService.exe". sc.exe needs the space after "start=".
-                string command = $"create \"{m_service_name}\" binPath=\"{AppDomain.CurrentDomain.BaseDirectory + m_service_name + "_WindowsService.exe"}\" start=auto ";
+                // name>_WindowsService.exe". sc.exe needs the space after "binPath=" and "start=".
+                string command = $"create \"{m_service_name}\" binPath= \"{AppDomain.CurrentDomain.BaseDirectory + m_service_name + "_WindowsService.exe"}\" start= auto ";
 
                 // "runas" asks for elevation; the call returns without waiting, so is_installed
                 // stays false until set_name is called again.

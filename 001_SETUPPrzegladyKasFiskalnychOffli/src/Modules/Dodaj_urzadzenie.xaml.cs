@@ -104,11 +104,21 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Modules
         }
 
         /// <summary>
-        /// Assumes both date pickers still hold a value; clearing one makes .Value throw before any
-        /// further field is copied, leaving the earlier fields already changed.
+        /// Both dates are required, as when adding: with one cleared, its date picker is opened and
+        /// the device is left unchanged.
         /// </summary>
         private void Popraw_Button_Click(object sender, RoutedEventArgs e)
         {
+            if (!Data_fiskalizacji_DatePicker.SelectedDate.HasValue)
+            {
+                Data_fiskalizacji_DatePicker.IsDropDownOpen = true;
+                return;
+            }
+            if (!Data_przegladu_DatePicker.SelectedDate.HasValue)
+            {
+                Data_przegladu_DatePicker.IsDropDownOpen = true;
+                return;
+            }
             m_KasaFiskalna.m_Kontrahent = Kontrahent_TextBox.Text;
             m_KasaFiskalna.m_miasto = miasto_TextBox.Text;
             m_KasaFiskalna.m_miejsce_instalacji_kasy = miejsce_instalacji_kasy_TextBox.Text;

@@ -53,10 +53,14 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Modules
       // When the reminder data counts as empty, the service stays stopped and the window stays
       // open.
       if (Config_file.is_data_Przypomnienia_mailowe_empty())
+      {
+        serviceController.Dispose();
         return;
+      }
       // Re-reads the saved config before the service is started again.
       Config_file.read();
       serviceController.Start();
+      serviceController.Dispose();
       this.Close();
     }
   }
