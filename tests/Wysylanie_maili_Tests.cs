@@ -17,7 +17,7 @@ namespace PrzegladyKasFiskalnych.Tests
         /// A bare SMTP listener on loopback port 25: takes the given number of messages and gives
         /// back each one's envelope and decoded text.
         /// </summary>
-        private static List<string> odbierz_maile(TcpListener listener, int ilosc)
+        internal static List<string> odbierz_maile(TcpListener listener, int ilosc)
         {
             List<string> maile = new List<string>();
             for (int i = 0; i < ilosc; i++)

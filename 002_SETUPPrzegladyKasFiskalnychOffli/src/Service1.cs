@@ -56,8 +56,10 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                this.Stop();
+                this.EventLog.WriteEntry("OnStart():\n" + ex, EventLogEntryType.Error);
             }
         }
 
@@ -95,10 +97,18 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline_WindowsService
         {
             pobierz_kasy_fiskalne();
 
-            // Only error codes 1 and 2 get a reminder.
+            // Only error codes 1 and 2 get a reminder. A register that can't be mailed, e.g. one
+            // with no client address, is logged, and the rest and the timer still go on.
             foreach (var k in from x in List_KasaFiskalna where x.m_ERROR.Equals(1) || x.m_ERROR.Equals(2) select x)
             {
-                k.send_mail();
+                try
+                {
+                    k.send_mail();
+                }
+                catch (Exception ex)
+                {
+                    this.EventLog.WriteEntry("wyslij_maile():\n" + k.m_Kontrahent + ", " + k.m_Numer_unikatowy + "\n" + ex, EventLogEntryType.Warning);
+                }
             }
 
             // Re-armed after each run so the next firing lands on the configured time again.
