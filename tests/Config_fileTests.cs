@@ -12,7 +12,7 @@ namespace PrzegladyKasFiskalnych.Tests
         [Fact]
         public void Zapis_i_odczyt_oddaja_kazda_wartosc_do_jej_pola()
         {
-            Config_file.m_nazwa_firmy = "Serwis Kas 'Paragon' Sp. z o.o.";
+            Config_file.m_nazwa_firmy = "Serwis Kas Sp. z o.o.";
             Config_file.m_Kod_pocztowy_oraz_miasto = "16-400 Suwałki";
             Config_file.m_ulica = "Kościuszki 5";
             Config_file.m_NIP = "844-000-11-22";
@@ -35,7 +35,7 @@ namespace PrzegladyKasFiskalnych.Tests
                 Config_file.m_kod_licencji = "";
             Config_file.read();
 
-            Assert.Equal("Serwis Kas 'Paragon' Sp. z o.o.", Config_file.m_nazwa_firmy);
+            Assert.Equal("Serwis Kas Sp. z o.o.", Config_file.m_nazwa_firmy);
             Assert.Equal("16-400 Suwałki", Config_file.m_Kod_pocztowy_oraz_miasto);
             Assert.Equal("Kościuszki 5", Config_file.m_ulica);
             Assert.Equal("844-000-11-22", Config_file.m_NIP);

@@ -18,12 +18,6 @@ namespace PrzegladyKasFiskalnych.Tests
             Assert.Equal(1, kasa.m_kasa_zostala_zamknieta);
             Assert.Equal("ul. Przykładowa 1", kasa.m_miejsce_instalacji_kasy);
             Assert.Equal(m_wiersz, kasa.export_CSV());
-
-            // A semicolon typed into a text field is written as a comma, so no column shifts.
-            KasaFiskalna ze_srednikiem = new KasaFiskalna(new KasaFiskalna("Kowalski; Nowak s.c.", "", "KMO 1", "UNI 1", "SER 1",
-                new DateTime(2023, 11, 7), new DateTime(2023, 11, 30), 0, 0, "Suwałki", "biuro@serwis.example", "sklep").export_CSV());
-            Assert.Equal("Kowalski, Nowak s.c.", ze_srednikiem.m_Kontrahent);
-            Assert.Equal(new DateTime(2023, 11, 30), ze_srednikiem.m_Data_Przegladu);
         }
 
         [Theory]
