@@ -53,9 +53,8 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Models
                 while((line = stream.ReadLine()) != null)
                 {
                     // Matching is by substring with no break, so a line can fill several fields.
-                    // "Nazwisko_oraz_imie_serwisanta" also contains "NIP", so NIP ends up holding
-                    // the technician's name. Each value is the text between the first and last
-                    // single quote; the licence code's is between the first and second.
+                    // Each value is the text between the first and last single quote; the licence
+                    // code's is between the first and second.
                     if(line.Contains("Nazwa_firmy")) { m_nazwa_firmy = wartosc_linii(line); }
                     if(line.Contains("Kod_pocztowy_oraz_miasto")) { m_Kod_pocztowy_oraz_miasto = wartosc_linii(line); }
                     // A line without a single quote makes wartosc_linii throw

@@ -26,8 +26,9 @@ namespace SETUP.PrzegladyKasFiskalnych_Offline.Modules
           Content = (object) index
         });
       this.mail_Usera_TextBox.Text = Config_file.m_przypomnienia_mailowe_user;
-      // The stored password is kept encrypted; it is decrypted only to show it in the box.
-      this.Haslo_usera_PasswordBox.Password = Szyfrowanie_przypomnienia_mailowe.Decrypt(Config_file.m_przypomnienia_mailowe_haslo.ToString());
+      // The stored password is kept encrypted; it is decrypted only to show it in the box. An
+      // empty one is saved unencrypted, so it is shown as it is.
+      this.Haslo_usera_PasswordBox.Password = string.IsNullOrEmpty(Config_file.m_przypomnienia_mailowe_haslo) ? string.Empty : Szyfrowanie_przypomnienia_mailowe.Decrypt(Config_file.m_przypomnienia_mailowe_haslo.ToString());
       this.Host_TextBox.Text = Config_file.m_przypomnienia_mailowe_host;
       this.godzina_wyslania_ComboBox.Text = Config_file.m_przypomnienia_mailowe_godzina;
       this.minuta_wyslania_ComboBox.Text = Config_file.m_przypomnienia_mailowe_minuta;
