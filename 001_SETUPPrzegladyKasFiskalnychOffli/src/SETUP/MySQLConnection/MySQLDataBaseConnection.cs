@@ -68,6 +68,7 @@ namespace SETUP.MySQLConnection
             catch (Exception ex)
             {
                 ShowError(ex);
+                throw;
             }
         }
 
